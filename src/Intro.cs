@@ -174,7 +174,7 @@ namespace Game
                         {
                             SB.Begin(SpriteBlendMode.AlphaBlend);
                             // The logo is stretched over the whole view.
-                            SB.Draw(m_logo, Game.VIEW_RECT, new Color(255, 255, 255, (byte)(System.Math.Round(m_alpha))));
+                            SB.Draw(m_logo, Game.VIEW_RECT, new Color(255, 255, 255, (int)(byte)(System.Math.Round(m_alpha))));
                             SB.End();
                         }
                         break;
@@ -195,7 +195,7 @@ namespace Game
 
 
                             SB.Begin(SpriteBlendMode.AlphaBlend);
-                            SB.DrawString(m_font, name, pos, new Color(255, 255, 255, (byte)(System.Math.Round(m_alpha))));
+                            SB.DrawString(m_font, name, pos, new Color(255, 255, 255, (int)(byte)(System.Math.Round(m_alpha))));
 
                             //Presents
                             name = "Presents";
@@ -203,7 +203,7 @@ namespace Game
 
                             pos = new Vector2((Game.VIEW_RECT.Width - size.X) / 2.0f, (Game.VIEW_RECT.Height) / 2);
 
-                            SB.DrawString(m_font, name, pos, new Color(255, 255, 255, (byte)(System.Math.Round(m_alpha))));
+                            SB.DrawString(m_font, name, pos, new Color(255, 255, 255, (int)(byte)(System.Math.Round(m_alpha))));
                             SB.End();
 
                         }//End of INTRO_STATE.FADE_IN_TEXT:

@@ -401,7 +401,7 @@ namespace Game
                         SB.Begin(SpriteBlendMode.AlphaBlend);
                         SB.Draw(m_logo,
                             Game.VIEW_RECT,
-                            new Color(255, 255, 255, (byte)Math.Round(m_alpha)));
+                            new Color(255, 255, 255, (int)(byte)Math.Round(m_alpha)));
                         SB.End();
                         break;
                     case TRAILER_STATE.SHOW_HALLWAY:
@@ -412,10 +412,10 @@ namespace Game
                         m_fade_anim.Draw(SB);
                         // The OW clip is drawn 20 px right of the origin and skipped while fully
                         // transparent.
-                        if (m_OW_alpha > 0) m_ow_anim.Draw(SB, new Vector2(20, 0), new Color(255, 255, 255, (byte)m_OW_alpha));
+                        if (m_OW_alpha > 0) m_ow_anim.Draw(SB, new Vector2(20, 0), new Color(255, 255, 255, (int)(byte)m_OW_alpha));
                         break;
                     case TRAILER_STATE.FADE_PART3:
-                        m_ow_anim.Draw(SB, new Vector2(20,0), new Color(255, 255, 255, (byte)m_OW_alpha));
+                        m_ow_anim.Draw(SB, new Vector2(20,0), new Color(255, 255, 255, (int)(byte)m_OW_alpha));
                         m_part3_anim.Draw(SB);
                         break;
                     case TRAILER_STATE.WAIT_PART3:

@@ -286,12 +286,12 @@ namespace Game.World
                     {
                         // The texture is drawn at twice its size and centred on m_pos. A 20x20
                         // texture at (724, 288) fills the rectangle (704, 268, 40, 40).
-                        SB.Draw(this.m_symbol_texture, new Rectangle((int)this.m_pos.X - m_symbol_texture.Width, (int)this.m_pos.Y - m_symbol_texture.Height, this.m_symbol_texture.Width * 2, this.m_symbol_texture.Height * 2), new Color(255, 255, 255, (byte)m_symbol_alpha));
+                        SB.Draw(this.m_symbol_texture, new Rectangle((int)this.m_pos.X - m_symbol_texture.Width, (int)this.m_pos.Y - m_symbol_texture.Height, this.m_symbol_texture.Width * 2, this.m_symbol_texture.Height * 2), new Color(255, 255, 255, (int)(byte)m_symbol_alpha));
                     }
 
                     if(this.m_letter_texture != null)
                     {
-                        SB.Draw(this.m_letter_texture, new Rectangle((int)this.m_pos.X - m_letter_texture.Width, (int)this.m_pos.Y - m_letter_texture.Height, this.m_letter_texture.Width * 2, this.m_letter_texture.Height * 2), new Color(255, 255, 255, (byte)m_letter_alpha));
+                        SB.Draw(this.m_letter_texture, new Rectangle((int)this.m_pos.X - m_letter_texture.Width, (int)this.m_pos.Y - m_letter_texture.Height, this.m_letter_texture.Width * 2, this.m_letter_texture.Height * 2), new Color(255, 255, 255, (int)(byte)m_letter_alpha));
                     }
                 }
             }

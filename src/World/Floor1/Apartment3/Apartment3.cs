@@ -376,7 +376,7 @@ namespace Game.World.Floor1.Apartment3
             if (m_show_ow)
             {
                 SB.Begin(SpriteBlendMode.AlphaBlend);
-                SB.Draw(m_o_white, Game.VIEW_RECT, new Color(255, 255, 255, (byte)m_ow_alpha));
+                SB.Draw(m_o_white, Game.VIEW_RECT, new Color(255, 255, 255, (int)(byte)m_ow_alpha));
                 SB.End();
             }
 
@@ -500,7 +500,7 @@ namespace Game.World.Floor1.Apartment3
                 SB.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
                 SB.GraphicsDevice.RenderState.SourceBlend = Blend.SourceAlpha;
                 SB.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
-                SB.Draw(m_texture, Game.VIEW_RECT, new Color(255, 255, 255, (byte)m_filter_alpha));
+                SB.Draw(m_texture, Game.VIEW_RECT, new Color(255, 255, 255, (int)(byte)m_filter_alpha));
                 SB.End();
             }
         }

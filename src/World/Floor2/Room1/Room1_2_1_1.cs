@@ -661,7 +661,7 @@ namespace Game.World.Floor2.Room1
             SB.Draw(m_shadow, Game.VIEW_RECT, new Color(128, 128, 128, 128));
             // The fade texture is masked to the ball the same way, so only the ball fades out.
             if (m_fall_down)
-                SB.Draw(m_game.m_fade_texture, Game.VIEW_RECT, new Color(255, 255, 255, (byte)m_ball_fade_alpha));
+                SB.Draw(m_game.m_fade_texture, Game.VIEW_RECT, new Color(255, 255, 255, (int)(byte)m_ball_fade_alpha));
             SB.End();
             SB.GraphicsDevice.RenderState.ColorWriteChannels = ColorWriteChannels.All;
             // Stencil is turned off so later drawing is not masked.

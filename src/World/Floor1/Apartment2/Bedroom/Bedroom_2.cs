@@ -251,7 +251,7 @@ namespace Game.World.Floor1.Apartment2.Bedroom
             {
                 // The spirit is drawn only outside NONE, so it is never drawn while its content
                 // may be null.
-                m_spirit_anim.Draw(SB, new Color(255, 255, 255, (byte)m_spirit_alpha));
+                m_spirit_anim.Draw(SB, new Color(255, 255, 255, (int)(byte)m_spirit_alpha));
             }
         }    
     }

@@ -1714,11 +1714,11 @@ namespace Game.World.Floor1.Apartment3.Room1
                 {
                     if(this.m_tiles[i] != null)
                     {
-                        SB.Draw(this.m_tiles[i].m_texture, this.m_tiles[i].m_pos, null, new Color(255, 255, 255, (byte)alpha), 0.0f, Vector2.Zero, 2.0f, SpriteEffects.None, 0.0f);
+                        SB.Draw(this.m_tiles[i].m_texture, this.m_tiles[i].m_pos, null, new Color(255, 255, 255, (int)(byte)alpha), 0.0f, Vector2.Zero, 2.0f, SpriteEffects.None, 0.0f);
                     }
                 }
 
-                SB.Draw(this.m_goal, this.m_goal_pos, null, new Color(255, 255, 255, (byte)alpha), 0.0f, Vector2.Zero, 2.0f, SpriteEffects.None, 0.0f);
+                SB.Draw(this.m_goal, this.m_goal_pos, null, new Color(255, 255, 255, (int)(byte)alpha), 0.0f, Vector2.Zero, 2.0f, SpriteEffects.None, 0.0f);
             }
 
             if(this.m_arrows != null)
@@ -1736,7 +1736,7 @@ namespace Game.World.Floor1.Apartment3.Room1
                         alpha = this.m_alpha;
                     }
 
-                    Color draw_color = new Color(255, 255, 255, (byte)alpha);
+                    Color draw_color = new Color(255, 255, 255, (int)(byte)alpha);
                     switch(this.m_prev_arrow_state)
                     {
                         case Arrow.ARROW_STATE.LEFT:
@@ -1773,7 +1773,7 @@ namespace Game.World.Floor1.Apartment3.Room1
                     alpha = this.m_alpha;
                 }
 
-                Color color = new Color(255, 255, 255, (byte)alpha);
+                Color color = new Color(255, 255, 255, (int)(byte)alpha);
                 if(this.m_arrows[this.m_current_arrow] != null)
                 {
                     switch(this.m_arrows[this.m_current_arrow].m_state)
@@ -1829,11 +1829,11 @@ namespace Game.World.Floor1.Apartment3.Room1
             Vector2 button_pos = new Vector2((Game.VIEW_RECT.Width - button_width) / 2.0f, Game.TS_AREA.Bottom - this.m_game.m_inventory.m_a_button.Height);
 
             SB.Begin(SpriteBlendMode.AlphaBlend);
-            SB.Draw(this.m_game.m_inventory.m_a_button, button_pos, new Color(255, 255, 255, (byte)this.m_hud_alpha));
+            SB.Draw(this.m_game.m_inventory.m_a_button, button_pos, new Color(255, 255, 255, (int)(byte)this.m_hud_alpha));
             SB.End();
 
             button_pos.X += this.m_game.m_inventory.m_a_button.Width + 10;
-            this.m_game.m_hud.DrawText(SB, button_text, button_pos, new Color(255, 255, 255, (byte)this.m_hud_alpha));
+            this.m_game.m_hud.DrawText(SB, button_text, button_pos, new Color(255, 255, 255, (int)(byte)this.m_hud_alpha));
         }
 
         public override void

@@ -156,12 +156,12 @@ namespace Game.World.Floor1.Intro.Room1
                     // centred horizontally.
                     Vector2 pos = new Vector2((Game.VIEW_RECT.Width - dim.X) / 2, (Game.VIEW_RECT.Height) / 2 - dim.Y);
                     SB.Begin(SpriteBlendMode.AlphaBlend);
-                    SB.DrawString(m_font, display, pos, new Color(255, 255, 255, (byte)Math.Round(m_alpha)));
+                    SB.DrawString(m_font, display, pos, new Color(255, 255, 255, (int)(byte)Math.Round(m_alpha)));
 
                     display = "Presents";
                     dim = m_font.MeasureString(display);
                     pos = new Vector2((Game.VIEW_RECT.Width - dim.X) / 2, (Game.VIEW_RECT.Height) / 2);
-                    SB.DrawString(m_font, display, pos, new Color(255, 255, 255, (byte)Math.Round(m_alpha)));
+                    SB.DrawString(m_font, display, pos, new Color(255, 255, 255, (int)(byte)Math.Round(m_alpha)));
 
                     SB.End();
                     break;
