@@ -6,7 +6,6 @@ namespace Game
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
-    using SGSXML;
     using SGSCore;
 
     /// <summary>

@@ -37,6 +37,14 @@ namespace Game.Tests
             }
         }
 
+        /// <summary> Holds the key down for the frames given. </summary>
+        public static void Hold(this Game game, Keys key, double seconds, int frames)
+        {
+            KeyList.Add(key);
+            game.Step(seconds, frames);
+            KeyList.Remove(key);
+        }
+
         /// <summary> Holds the key for one frame, then lets it go for one frame. </summary>
         public static void Press(this Game game, Keys key)
         {

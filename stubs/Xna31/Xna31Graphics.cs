@@ -71,12 +71,6 @@ namespace Microsoft.Xna.Framework.Graphics
             public RenderState RenderState => s_render_states.GetValue(device, d => new RenderState(d));
         }
 
-        extension(Color)
-        {
-            public static Color TransparentWhite => new Color(255, 255, 255, 0);
-            public static Color TransparentBlack => new Color(0, 0, 0, 0);
-        }
-
         public static void Begin(this SpriteBatch SB, SpriteBlendMode blend_mode)
         {
             Begin(SB, blend_mode, SpriteSortMode.Deferred, SaveStateMode.None);
@@ -99,5 +93,15 @@ namespace Microsoft.Xna.Framework.Graphics
             SB.Begin(sort_mode == SpriteSortMode.Deferred ? SpriteSortMode.Immediate : sort_mode, state.BlendState,
                      SamplerState.LinearClamp, state.DepthStencilState, RasterizerState.CullNone);
         }
+    }
+}
+
+/// <summary> XNA 3.1's transparent colours, seen from every namespace (a file may import none). </summary>
+public static class Xna31Colors
+{
+    extension(Microsoft.Xna.Framework.Color)
+    {
+        public static Microsoft.Xna.Framework.Color TransparentWhite => new Microsoft.Xna.Framework.Color(255, 255, 255, 0);
+        public static Microsoft.Xna.Framework.Color TransparentBlack => new Microsoft.Xna.Framework.Color(0, 0, 0, 0);
     }
 }

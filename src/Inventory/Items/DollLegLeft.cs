@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 
 
 using SGSCore;
-using SGSXML;
 
 namespace Game.Inventory.Items
 {

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Xml.Serialization;
 
-using Game.Scene;
 
 namespace Game.Inventory.Items
 {

@@ -1,5 +1,3 @@
-using SGSCore.Inventory;
-using SGSCore.GFX;
 using Microsoft.Xna.Framework.Graphics;
 using Game.World;
 using Microsoft.Xna.Framework;
@@ -7,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using SGSCore;
-using SGSCore.Localization;
 
 namespace Game.Inventory.Items
 {

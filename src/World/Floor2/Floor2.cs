@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Game.Logic;
 using Game.World.Floor2.Hallway;
 using Game.World.Floor2.Room1;
 using Game.World.Floor2.Room2;

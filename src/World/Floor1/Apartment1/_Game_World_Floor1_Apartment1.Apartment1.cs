@@ -1,14 +1,11 @@
 using System;
 using SGSCore;
-using SGSCore.Sound;
-using SGSCore.Animation;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 
 namespace Game.World.Floor1.Apartment1 {
 	/// <summary>

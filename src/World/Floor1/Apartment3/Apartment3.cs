@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
 using SGSCore;
-using SGSCore.Anim;
-using SGSXML;
 
 namespace Game.World.Floor1.Apartment3
 {

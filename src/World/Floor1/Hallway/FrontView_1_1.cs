@@ -4,9 +4,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System;
-using SGSCore.GFX;
 using Game.World;
-using SGSCore.Localization;
 using SGSCore;
 
 namespace Game.World.Floor1.Hallway

@@ -3,9 +3,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using SGSCore.GFX;
 using Game.World;
-using SGSCore.Localization;
 using SGSCore;
 
 namespace Game.World.Floor2.Hallway

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using GameFramework;
 
 namespace Game.World.Floor2.Room1
 {

@@ -367,14 +367,14 @@ namespace Game.World.Floor2.Room2
             if (m_show_photo)
             {
                 SB.Begin(Microsoft.Xna.Framework.Graphics.SpriteBlendMode.AlphaBlend);
-                SB.Draw(m_photo, new Microsoft.Xna.Framework.Rectangle(860, 250, 34, 48), Microsoft.Xna.Framework.Graphics.Color.White);
+                SB.Draw(m_photo, new Microsoft.Xna.Framework.Rectangle(860, 250, 34, 48), Microsoft.Xna.Framework.Color.White);
                 SB.End();
             }
 
             if (m_show_lighter)
             {
                 SB.Begin(Microsoft.Xna.Framework.Graphics.SpriteBlendMode.AlphaBlend);
-                SB.Draw(m_lighter, new Microsoft.Xna.Framework.Rectangle(788, 298, 48, 38), Microsoft.Xna.Framework.Graphics.Color.White);
+                SB.Draw(m_lighter, new Microsoft.Xna.Framework.Rectangle(788, 298, 48, 38), Microsoft.Xna.Framework.Color.White);
                 SB.End();
             }
             else
@@ -383,7 +383,7 @@ namespace Game.World.Floor2.Room2
                 if (m_show_emily_lisey == false)
                 {
                     SB.Begin(Microsoft.Xna.Framework.Graphics.SpriteBlendMode.AlphaBlend);
-                    SB.Draw(m_nolighter, new Microsoft.Xna.Framework.Rectangle(788, 298, 48, 38), Microsoft.Xna.Framework.Graphics.Color.White);
+                    SB.Draw(m_nolighter, new Microsoft.Xna.Framework.Rectangle(788, 298, 48, 38), Microsoft.Xna.Framework.Color.White);
                     SB.End();
                 }
             }
@@ -405,7 +405,7 @@ namespace Game.World.Floor2.Room2
                             (Game.VIEW_RECT.Width - textPos.X) / 2.0f,
                             Game.TS_AREA.Bottom - textPos.Y);
                         m_game.m_hud.DrawText3(SB, m_text, pos,
-                            new Microsoft.Xna.Framework.Graphics.Color(255, 255, 255, (byte)System.Math.Round(m_text_alpha)));
+                            new Microsoft.Xna.Framework.Color(255, 255, 255, (byte)System.Math.Round(m_text_alpha)));
                         break;
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using SGSXML;
 using SGSCore;
 
 namespace Game.World.Floor2.Room2

@@ -1,4 +1,3 @@
-using Game.Core;
 using Game;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -6,7 +5,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
-using SGSXML;
 
 namespace Game.World.Floor2.Room2
 {

@@ -1,11 +1,9 @@
-using Game.Core;
 using Game;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework;
 using System;
-using SGSXML;
 
 namespace Game.World.Floor1.Apartment2.Bathroom
 {

@@ -3,8 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Content;
-using SGSCore.View;
-using SGSCore.Graphics;
 using Game;
 namespace Game.World.Floor1.Apartment2.Bathroom
 {

@@ -7,8 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using Game.SubScreen;
-using Game.World.Floor5;
 
 
 namespace Game.World.Floor1.Apartment3.Room1

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using Game.Framework;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;

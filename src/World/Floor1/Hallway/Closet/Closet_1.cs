@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 
-using Game.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;

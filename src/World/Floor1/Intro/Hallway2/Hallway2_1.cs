@@ -34,7 +34,7 @@ namespace Game.World.Floor1.Intro.Hallway2
         private bool m_fade;
         private float m_fade_timer;
         private float m_fade_alpha;
-        private Microsoft.Xna.Framework.Graphics.Color m_anim2_color = Microsoft.Xna.Framework.Graphics.Color.TransparentWhite;
+        private Microsoft.Xna.Framework.Color m_anim2_color = Microsoft.Xna.Framework.Color.TransparentWhite;
         private float m_max_fade = 255;
 
         private float m_flicker_timer;
@@ -92,7 +92,7 @@ namespace Game.World.Floor1.Intro.Hallway2
 
             m_anim1.m_loop = Animation2D.LOOP_TYPE.NO_LOOP;
 
-            m_anim2_color = Microsoft.Xna.Framework.Graphics.Color.TransparentWhite;
+            m_anim2_color = Microsoft.Xna.Framework.Color.TransparentWhite;
             m_anim2.Play(Animation2D.LOOP_TYPE.NO_LOOP);
 
             // 15 seconds of actual walking, counted only while m_speed > 0, before m_anim2 starts

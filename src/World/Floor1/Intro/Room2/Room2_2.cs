@@ -4,11 +4,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System;
-using SGSCore.GFX;
 using Game.World;
-using SGSCore.Localization;
 using SGSCore;
-using SGSCore.Inventory;
 
 namespace Game.World.Floor1.Intro.Room2
 {
