@@ -7,6 +7,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using SGSCore;
 using Game.World;
+using Game.Inventory;
 
 namespace Game
 {
@@ -58,6 +59,7 @@ namespace Game
         public GameSettings m_game_settings = new GameSettings();
         public HUD m_hud;
         public Cursor m_cursor;
+        public InventoryManager m_inventory;
         public Area m_area;
         public Trigger m_active_trigger;
 
@@ -116,6 +118,7 @@ namespace Game
 
             m_hud = new HUD(this, m_CL);
             m_cursor = new Cursor(m_CL);
+            m_inventory = new InventoryManager(this, m_CL);
             m_fade_texture = m_CL.LoadTexture("HUD/black");
             m_door_open = m_CL.LoadSound("Sound/door_open");
             m_music1 = Content.Load<Song>("Music/music1");
@@ -148,6 +151,7 @@ namespace Game
             {
                 case "NEW GAME":
                     m_game_data = new GameData();
+                    m_inventory.m_items.Clear();
                     ChangeArea("Intro", "Room1_1");
                     break;
                 case "EXIT":
@@ -352,10 +356,18 @@ namespace Game
             bool b = pad.Buttons.B == ButtonState.Pressed || keys.IsKeyDown(Keys.B);
             bool up = pad.DPad.Up == ButtonState.Pressed || pad.ThumbSticks.Left.Y > 0.5f || keys.IsKeyDown(Keys.Up);
             bool down = pad.DPad.Down == ButtonState.Pressed || pad.ThumbSticks.Left.Y < -0.5f || keys.IsKeyDown(Keys.Down);
+            bool left = pad.DPad.Left == ButtonState.Pressed || pad.ThumbSticks.Left.X < -0.5f || keys.IsKeyDown(Keys.Left);
+            bool right = pad.DPad.Right == ButtonState.Pressed || pad.ThumbSticks.Left.X > 0.5f || keys.IsKeyDown(Keys.Right);
 
             if (m_hud.IsShowingText())
             {
                 m_hud.HandleButtons(Pressed(ref m_a_pressed, a), Pressed(ref m_b_pressed, b), Pressed(ref m_d_up_pressed, up), Pressed(ref m_d_down_pressed, down));
+                return;
+            }
+            if (m_inventory.IsOpen())
+            {
+                m_inventory.HandleButtons(Pressed(ref m_a_pressed, a), Pressed(ref m_b_pressed, b), Pressed(ref m_left_pressed, left),
+                                          Pressed(ref m_right_pressed, right), Pressed(ref m_d_up_pressed, up), Pressed(ref m_d_down_pressed, down));
                 return;
             }
             if (m_state == GAME_STATE.ASK_TUTORIAL)
@@ -374,8 +386,8 @@ namespace Game
                 if (m_update_cursor)
                 {
                     Vector2 direction = pad.ThumbSticks.Left * new Vector2(1, -1);
-                    if (keys.IsKeyDown(Keys.Left) || pad.DPad.Left == ButtonState.Pressed) direction.X = -1;
-                    if (keys.IsKeyDown(Keys.Right) || pad.DPad.Right == ButtonState.Pressed) direction.X = 1;
+                    if (left) direction.X = -1;
+                    if (right) direction.X = 1;
                     if (up) direction.Y = -1;
                     if (down) direction.Y = 1;
                     m_cursor.Move(direction, elapsed);
@@ -396,6 +408,8 @@ namespace Game
                 if (trigger != null)
                     ActivateTrigger(trigger);
             }
+            else if (Pressed(ref m_x_pressed, pad.Buttons.X == ButtonState.Pressed || keys.IsKeyDown(Keys.X)) && m_inventory_enabled)
+                m_inventory.Open();
         }
 
         /// <summary> Up/Down move the selection, A picks the item. </summary>
@@ -442,8 +456,9 @@ namespace Game
                 if (m_active_trigger != null)
                     m_active_trigger.Draw(m_SB);
                 m_area.DrawEffect(m_SB);
+                m_inventory.Draw(m_SB);
                 m_hud.Draw(m_SB);
-                if (m_show_cursor && !m_hud.IsShowingText())
+                if (m_show_cursor && !m_hud.IsShowingText() && !m_inventory.IsOpen())
                     m_cursor.Draw(m_SB);
             }
             if (m_area_fade_alpha > 0)

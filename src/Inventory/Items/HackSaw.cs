@@ -8,7 +8,7 @@ namespace Game.Inventory.Items
 	{	
 	    public const string ID = "HackSaw";
 	    
-		public HackSaw(Game game, ContentManager CM) : base(game)
+		public HackSaw(global::Game.Game game, ContentManager CM) : base(game)
 		{
 			m_icon_large = CM.Load<Texture2D>("Inventory/Items/HackSaw/bigpart");
 			m_icon_medium = CM.Load<Texture2D>("Inventory/Items/HackSaw/bigpart_medium");

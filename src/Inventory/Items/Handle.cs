@@ -8,7 +8,7 @@ namespace Game.Inventory.Items
 	{		
 	    public const string ID = "Handle";
 	    
-		public Handle(Game game, ContentManager CM) : base(game)
+		public Handle(global::Game.Game game, ContentManager CM) : base(game)
 		{
 			m_icon_large = CM.Load<Texture2D>("Inventory/Items/Handle/handle");
 			m_icon_medium = CM.Load<Texture2D>("Inventory/Items/Handle/handle_medium");

@@ -3,6 +3,7 @@ namespace Game.Inventory.Items
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
+    using Game = global::Game.Game;
 
     /// <summary>
     /// Inventory item with ID "Photo"; it has no description and draws its pickup image enlarged.
