@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
@@ -38,7 +40,9 @@ namespace Game
         public enum SCREEN
         {
             INTRO,
+            TRAILER,
             MENU,
+            EXTRAS,
             AREA
         }
         public SCREEN m_screen = SCREEN.INTRO;
@@ -53,6 +57,12 @@ namespace Game
         public SpriteBatch m_SB;
         protected SGSContentLoader m_CL;
         protected Intro m_intro;
+        protected Trailer m_trailer;
+        protected Extras m_extras;
+        /// <summary> The program argument "trailer" shows the Trailer instead of the Intro. </summary>
+        public bool m_trailer_mode = Array.IndexOf(Environment.GetCommandLineArgs(), "trailer") > 0;
+        /// <summary> Where the saved game and the settings are kept. </summary>
+        public static string SAVE_FOLDER = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
         protected Random m_random = new Random();
 
         public GameData m_game_data = new GameData();
@@ -98,9 +108,12 @@ namespace Game
         protected bool m_area_fade = false;
         protected float m_area_fade_alpha = 0f;
 
-        // title menu
+        // title menu and in-game menu
         public List<string> m_menu_items = new List<string>();
         public int m_menu_index = 0;
+        public static readonly string[] GAME_MENU = { "RESUME", "VOLUME", "EXIT GAME" };
+        public int m_game_menu_index = 0;
+        protected bool m_exit_game = false;
 
         public Game()
         {
@@ -109,6 +122,7 @@ namespace Game
             m_graphics.PreferredBackBufferHeight = VIEW_RECT.Height;
             m_graphics.PreferredDepthStencilFormat = DepthFormat.Depth24Stencil8;
             Content.RootDirectory = "Content";
+            m_game_settings = Load<GameSettings>("settings.xml") ?? new GameSettings();
         }
 
         protected override void LoadContent()
@@ -127,7 +141,15 @@ namespace Game
             m_music4 = Content.Load<Song>("Music/music4");
 
             m_intro = new Intro(this, m_CL);
-            m_intro.Start();
+            // made in every mode: it sets m_music2
+            m_trailer = new Trailer(this, m_CL);
+            if (m_trailer_mode)
+            {
+                m_trailer.Start();
+                m_screen = SCREEN.TRAILER;
+            }
+            else
+                m_intro.Start();
         }
 
         public void onIntroFinished()
@@ -135,11 +157,15 @@ namespace Game
             ShowMenu();
         }
 
-        /// <summary> The title menu. </summary>
+        /// <summary> The title menu: CONTINUE when a game is saved, EXTRAS once they are unlocked. </summary>
         public void ShowMenu()
         {
             m_menu_items.Clear();
             m_menu_items.Add("NEW GAME");
+            if (Load<GameData>("savegame.xml") != null)
+                m_menu_items.Add("CONTINUE");
+            if (m_game_settings.m_extras_unlocked)
+                m_menu_items.Add("EXTRAS");
             m_menu_items.Add("EXIT");
             m_menu_index = 0;
             m_screen = SCREEN.MENU;
@@ -154,10 +180,84 @@ namespace Game
                     m_inventory.m_items.Clear();
                     ChangeArea("Intro", "Room1_1");
                     break;
+                case "CONTINUE":
+                    m_game_data = Load<GameData>("savegame.xml");
+                    m_inventory.m_items.Clear();
+                    foreach (string id in m_game_data.m_items)
+                        m_inventory.AddItem(id);
+                    ChangeArea(m_game_data.m_area, m_game_data.m_view);
+                    break;
+                case "EXTRAS":
+                    m_extras = new Extras(this, m_CL);
+                    m_screen = SCREEN.EXTRAS;
+                    break;
                 case "EXIT":
                     Exit();
                     break;
             }
+        }
+
+        public void onExtrasClosed()
+        {
+            m_extras.Clear();
+            m_extras = null;
+            ShowMenu();
+        }
+
+        /// <summary> The Ending is over: on the next update the game is saved and the title menu shown. </summary>
+        public void onExitGame()
+        {
+            m_exit_game = true;
+        }
+
+        /// <summary> Saves the game and leaves the world for the title menu. </summary>
+        protected void ExitGame()
+        {
+            m_exit_game = false;
+            m_show_game_menu = false;
+            SaveGame();
+            m_area.Clear();
+            m_area = null;
+            m_active_trigger = null;
+            MediaPlayer.Stop();
+            ShowMenu();
+        }
+
+        //---------------------------------------------------------------------------------
+        // saving
+        //---------------------------------------------------------------------------------
+
+        /// <summary> Reads an XML file of the save folder; null when it is missing or unreadable. </summary>
+        protected static T Load<T>(string file) where T : class
+        {
+            try
+            {
+                using (FileStream stream = File.OpenRead(Path.Combine(SAVE_FOLDER, file)))
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Load " + file + ": " + e.Message);
+                return null;
+            }
+        }
+
+        protected static void Save<T>(string file, T data)
+        {
+            Directory.CreateDirectory(SAVE_FOLDER);
+            using (FileStream stream = File.Create(Path.Combine(SAVE_FOLDER, file)))
+                new XmlSerializer(typeof(T)).Serialize(stream, data);
+        }
+
+        public void SaveGame()
+        {
+            m_game_data.m_items = m_inventory.m_items.ConvertAll(item => item.m_id);
+            Save("savegame.xml", m_game_data);
+        }
+
+        public void SaveSettings()
+        {
+            Save("settings.xml", m_game_settings);
         }
 
         //---------------------------------------------------------------------------------
@@ -181,6 +281,7 @@ namespace Game
             m_area = null;
             m_active_trigger = null;
             m_state = GAME_STATE.PLAY;
+            m_game_menu_enabled = false;
 
             Area next = null;
             foreach (Func<Area> create in s_areas)
@@ -304,8 +405,14 @@ namespace Game
                 case SCREEN.INTRO:
                     m_intro.Update(elapsed);
                     break;
+                case SCREEN.TRAILER:
+                    m_trailer.Update(elapsed);
+                    break;
                 case SCREEN.MENU:
                     UpdateMenu();
+                    break;
+                case SCREEN.EXTRAS:
+                    m_extras.Update(elapsed);
                     break;
                 case SCREEN.AREA:
                     UpdateArea(elapsed);
@@ -328,8 +435,15 @@ namespace Game
                 return;
             }
             m_area_fade_alpha = Math.Max(0f, m_area_fade_alpha - AREA_FADE_SPEED * (float)elapsed.TotalSeconds);
+            if (m_exit_game)
+            {
+                ExitGame();
+                return;
+            }
 
             m_hud.Update(elapsed);
+            if (UpdateGameMenu())
+                return;
             UpdatePlayInput(elapsed);
             if (m_active_trigger != null && !m_active_trigger.Update(elapsed))
             {
@@ -412,6 +526,53 @@ namespace Game
                 m_inventory.Open();
         }
 
+        /// <summary>
+        /// Start/Escape opens the in-game menu where it is enabled; while it is open it takes the
+        /// buttons: Up/Down choose, Left/Right change the volume, A picks, B or Start resume.
+        /// </summary>
+        protected bool UpdateGameMenu()
+        {
+            KeyboardState keys = Keyboard.GetState();
+            GamePadState pad = GamePad.GetState(PLAYER_INDEX);
+            bool start = Pressed(ref m_start_pressed, pad.Buttons.Start == ButtonState.Pressed || keys.IsKeyDown(Keys.Escape));
+            if (!m_show_game_menu)
+            {
+                if (start && m_game_menu_enabled && !m_hud.IsShowingText())
+                {
+                    m_show_game_menu = true;
+                    m_game_menu_index = 0;
+                    HandleEvent("Game.Pause");
+                }
+                return m_show_game_menu;
+            }
+
+            if (Pressed(ref m_d_up_pressed, pad.DPad.Up == ButtonState.Pressed || pad.ThumbSticks.Left.Y > 0.5f || keys.IsKeyDown(Keys.Up)))
+                m_game_menu_index = (m_game_menu_index + GAME_MENU.Length - 1) % GAME_MENU.Length;
+            if (Pressed(ref m_d_down_pressed, pad.DPad.Down == ButtonState.Pressed || pad.ThumbSticks.Left.Y < -0.5f || keys.IsKeyDown(Keys.Down)))
+                m_game_menu_index = (m_game_menu_index + 1) % GAME_MENU.Length;
+            int change = (Pressed(ref m_right_pressed, pad.DPad.Right == ButtonState.Pressed || keys.IsKeyDown(Keys.Right)) ? 1 : 0)
+                       - (Pressed(ref m_left_pressed, pad.DPad.Left == ButtonState.Pressed || keys.IsKeyDown(Keys.Left)) ? 1 : 0);
+            if (GAME_MENU[m_game_menu_index] == "VOLUME" && change != 0)
+                ChangeVolume(change);
+
+            bool a = Pressed(ref m_a_pressed, pad.Buttons.A == ButtonState.Pressed || keys.IsKeyDown(Keys.A));
+            bool b = Pressed(ref m_b_pressed, pad.Buttons.B == ButtonState.Pressed || keys.IsKeyDown(Keys.B));
+            if (start || b || (a && GAME_MENU[m_game_menu_index] == "RESUME"))
+                m_show_game_menu = false;
+            else if (a && GAME_MENU[m_game_menu_index] == "EXIT GAME")
+                ExitGame();
+            return true;
+        }
+
+        /// <summary> Volume up or down a step within 0–10; the area hears "VolumeChanged" and the settings are saved. </summary>
+        public void ChangeVolume(int change)
+        {
+            m_game_settings.m_sound_volume = MathHelper.Clamp(m_game_settings.m_sound_volume + change, 0, 10);
+            ApplyMusicVolume();
+            HandleEvent("VolumeChanged");
+            SaveSettings();
+        }
+
         /// <summary> Up/Down move the selection, A picks the item. </summary>
         protected void UpdateMenu()
         {
@@ -438,8 +599,14 @@ namespace Game
                 case SCREEN.INTRO:
                     m_intro.Draw(m_SB);
                     break;
+                case SCREEN.TRAILER:
+                    m_trailer.Draw(m_SB);
+                    break;
                 case SCREEN.MENU:
-                    DrawMenu();
+                    DrawMenu(m_menu_items, m_menu_index);
+                    break;
+                case SCREEN.EXTRAS:
+                    m_extras.Draw(m_SB);
                     break;
                 case SCREEN.AREA:
                     DrawArea();
@@ -461,6 +628,15 @@ namespace Game
                 if (m_show_cursor && !m_hud.IsShowingText() && !m_inventory.IsOpen())
                     m_cursor.Draw(m_SB);
             }
+            if (m_show_game_menu)
+            {
+                m_SB.Begin(SpriteBlendMode.AlphaBlend);
+                m_SB.Draw(m_fade_texture, VIEW_RECT, new Color(255, 255, 255, 192));
+                m_SB.End();
+                List<string> items = new List<string>(GAME_MENU);
+                items[1] = "VOLUME  < " + m_game_settings.m_sound_volume + " >";
+                DrawMenu(items, m_game_menu_index);
+            }
             if (m_area_fade_alpha > 0)
             {
                 m_SB.Begin(SpriteBlendMode.AlphaBlend);
@@ -469,15 +645,15 @@ namespace Game
             }
         }
 
-        protected void DrawMenu()
+        protected void DrawMenu(IList<string> items, int selected)
         {
             SpriteFont font = m_hud.m_font;
             m_SB.Begin(SpriteBlendMode.AlphaBlend);
-            for (int i = 0; i < m_menu_items.Count; i++)
+            for (int i = 0; i < items.Count; i++)
             {
-                Vector2 size = font.MeasureString(m_menu_items[i]);
-                Vector2 pos = new Vector2((VIEW_RECT.Width - size.X) / 2, VIEW_RECT.Height / 2 + (i - m_menu_items.Count / 2.0f) * size.Y * 1.5f);
-                m_SB.DrawString(font, m_menu_items[i], pos, i == m_menu_index ? Color.White : Color.Gray);
+                Vector2 size = font.MeasureString(items[i]);
+                Vector2 pos = new Vector2((VIEW_RECT.Width - size.X) / 2, VIEW_RECT.Height / 2 + (i - items.Count / 2.0f) * size.Y * 1.5f);
+                m_SB.DrawString(font, items[i], pos, i == selected ? Color.White : Color.Gray);
             }
             m_SB.End();
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -19,8 +20,11 @@ namespace Game.Tests
         static readonly MethodInfo s_draw = typeof(Microsoft.Xna.Framework.Game).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance);
         static List<Keys> KeyList => (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        public static Game Start()
+        /// <summary> A started Game; its saves go to an empty folder unless keep_saves. </summary>
+        public static Game Start(bool keep_saves = false)
         {
+            if (!keep_saves)
+                Game.SAVE_FOLDER = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
             Game game = new Game();
             game.RunOneFrame();
             KeyList.Clear();
