@@ -235,7 +235,7 @@ namespace Game.World.Floor1.Apartment3
 
             // When resuming straight into the duel view, input, inventory and cursor are turned
             // off.
-            if (m_game.m_game_data.m_view == "Room1.Duel")
+            if (m_game.m_game_data.m_view == "Duel")
             {
                 m_game.m_input_enabled = false;
                 m_game.m_inventory_enabled = false;
@@ -253,6 +253,7 @@ namespace Game.World.Floor1.Apartment3
             switch (s_event)
             {
                 case "Duel.onCompleted":
+                    m_game.m_game_data.SetState("Floor1.Apartment3.DuelCompleted", "1");
                     HandleDuelCompleted();
                     break;
             }
