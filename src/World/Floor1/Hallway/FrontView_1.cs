@@ -39,6 +39,9 @@ namespace Game.World.Floor1.Hallway
 
 			// The first flicker comes after 100 ms. Later gaps are random between the min and max.
 			m_light_timer = m_light_timeout_min;
+
+			m_enable_navigator = true;
+			m_hud_state = HUD.HUD_STATE.NAVIGATOR;
 		}
 
 		public override void Clear()

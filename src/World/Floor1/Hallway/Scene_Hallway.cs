@@ -319,6 +319,9 @@ namespace Game.World.Floor1.Hallway
             m_name = "BackView_1";
 
             m_scenes.Add(new Scene(m_room.m_CL.LoadTexture(m_room.m_content_path + "own_door")));
+
+            m_enable_navigator = true;
+            m_hud_state = HUD.HUD_STATE.NAVIGATOR;
         }
 
         public override void Clear()
