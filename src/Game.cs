@@ -51,6 +51,8 @@ namespace Game
         protected static Func<Area>[] s_areas =
         {
             () => new World.Floor1.Intro.Intro(),
+            () => new World.Floor1.Apartment1.Apartment1(),
+            () => new World.Floor1.Hallway.Hallway(),
             () => new World.Floor1.Apartment3.Apartment3()
         };
 
@@ -104,7 +106,7 @@ namespace Game
         public bool m_show_game_menu = false;
 
         // area change
-        protected string m_next_area;
+        protected internal string m_next_area;
         protected string m_next_view;
         protected bool m_area_fade = false;
         protected float m_area_fade_alpha = 0f;
