@@ -5,6 +5,7 @@ namespace Game.World.Floor1.Apartment2.Bedroom
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Audio;
+    using Game = global::Game.Game;
 
     /// <summary>
     /// Close-up of the bed: scenes come in pairs (0/1 covered, 2/3 doll arm showing, 4/5 empty)
