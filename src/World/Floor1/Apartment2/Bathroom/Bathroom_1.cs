@@ -244,9 +244,11 @@ namespace Game.World.Floor1.Apartment2.Bathroom
             {
                 case 1:
                     m_current_spirit_anim = m_spirit_idle;
+                    m_current_spirit_anim.SetFrame(current_frame);
                     break;
                 case 2:
                     m_current_spirit_anim = m_spirit1;
+                    m_current_spirit_anim.SetFrame(current_frame);
                     break;
                 case 3:
                     ChangeScene(1); // overridden
