@@ -53,6 +53,7 @@ namespace Game
             () => new World.Floor1.Intro.Intro(),
             () => new World.Floor1.Apartment1.Apartment1(),
             () => new World.Floor1.Hallway.Hallway(),
+            () => new World.Floor1.Apartment2.Apartment2(),
             () => new World.Floor1.Apartment3.Apartment3()
         };
 
@@ -107,7 +108,7 @@ namespace Game
 
         // area change
         protected internal string m_next_area;
-        protected string m_next_view;
+        protected internal string m_next_view;
         protected bool m_area_fade = false;
         protected float m_area_fade_alpha = 0f;
 
