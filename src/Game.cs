@@ -46,7 +46,8 @@ namespace Game
         /// <summary> The areas of the world; ChangeArea makes a fresh one by its m_name. </summary>
         protected static Func<Area>[] s_areas =
         {
-            () => new World.Floor1.Intro.Intro()
+            () => new World.Floor1.Intro.Intro(),
+            () => new World.Floor2.Floor2()
         };
 
         protected GraphicsDeviceManager m_graphics;

@@ -105,3 +105,12 @@ public static class Xna31Colors
         public static Microsoft.Xna.Framework.Color TransparentBlack => new Microsoft.Xna.Framework.Color(0, 0, 0, 0);
     }
 }
+
+/// <summary> SpriteBatch.Begin(SpriteBlendMode) seen from every namespace (Room2_1.cs imports none). </summary>
+public static class Xna31SpriteBatch
+{
+    public static void Begin(this Microsoft.Xna.Framework.Graphics.SpriteBatch SB, Microsoft.Xna.Framework.Graphics.SpriteBlendMode blend_mode)
+    {
+        Microsoft.Xna.Framework.Graphics.Xna31Graphics.Begin(SB, blend_mode);
+    }
+}

@@ -17,7 +17,7 @@ namespace Game.World.Floor2.Hallway
         /// Scene 0 is the bare lock and scene 1 shows the lock with the key. Trigger 0 says the
         /// door is locked and trigger 1 opens it. HandleUnlocked relies on this order.
         /// </summary>
-        public Hallway_2_1_1(Game game, Game.Area room) : base(game, room)
+        public Hallway_2_1_1(Game game, Area room) : base(game, room)
         {
             m_name = "Hallway_2_1_1";
 

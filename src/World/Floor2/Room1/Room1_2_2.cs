@@ -11,7 +11,7 @@ namespace Game.World.Floor2.Room1
         /// <summary>
         /// Key close-up. Clicking anywhere offers the key, and picking it up returns to Room1_2.
         /// </summary>
-        public Room1_2_2(Game game, Game.Area room) : base(game, room)
+        public Room1_2_2(Game game, Area room) : base(game, room)
         {
             m_name = "Room1_2_2";
 

@@ -405,7 +405,7 @@ namespace Game.World.Floor2.Room2
                             (Game.VIEW_RECT.Width - textPos.X) / 2.0f,
                             Game.TS_AREA.Bottom - textPos.Y);
                         m_game.m_hud.DrawText3(SB, m_text, pos,
-                            new Microsoft.Xna.Framework.Color(255, 255, 255, (byte)System.Math.Round(m_text_alpha)));
+                            new Microsoft.Xna.Framework.Color(255, 255, 255, (int)(byte)System.Math.Round(m_text_alpha)));
                         break;
                 }
             }
