@@ -251,11 +251,15 @@ namespace Game
         {
             MediaPlayer.IsRepeating = true;
             MediaPlayer.Play(song);
+            // at full level, unless FadeInMusic follows
+            m_music_level = 1f;
+            m_music_fade = 0;
             ApplyMusicVolume();
         }
 
         public void FadeInMusic()
         {
+            m_music_level = 0f;
             m_music_fade = 1;
         }
 
