@@ -94,8 +94,8 @@ namespace Game
         public bool m_show_game_menu = false;
 
         // area change
-        protected string m_next_area;
-        protected string m_next_view;
+        protected internal string m_next_area;
+        protected internal string m_next_view;
         protected bool m_area_fade = false;
         protected float m_area_fade_alpha = 0f;
 
