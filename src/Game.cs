@@ -54,7 +54,8 @@ namespace Game
             () => new World.Floor1.Apartment1.Apartment1(),
             () => new World.Floor1.Hallway.Hallway(),
             () => new World.Floor1.Apartment2.Apartment2(),
-            () => new World.Floor1.Apartment3.Apartment3()
+            () => new World.Floor1.Apartment3.Apartment3(),
+            () => new World.Floor2.Floor2()
         };
 
         protected GraphicsDeviceManager m_graphics;
@@ -107,8 +108,8 @@ namespace Game
         public bool m_show_game_menu = false;
 
         // area change
-        protected internal string m_next_area;
-        protected internal string m_next_view;
+        protected string m_next_area;
+        protected string m_next_view;
         protected bool m_area_fade = false;
         protected float m_area_fade_alpha = 0f;
 
@@ -355,11 +356,15 @@ namespace Game
         {
             MediaPlayer.IsRepeating = true;
             MediaPlayer.Play(song);
+            // at full level, unless FadeInMusic follows
+            m_music_level = 1f;
+            m_music_fade = 0;
             ApplyMusicVolume();
         }
 
         public void FadeInMusic()
         {
+            m_music_level = 0f;
             m_music_fade = 1;
         }
 

@@ -150,8 +150,9 @@ namespace Game.Tests
             Click(game, 640, 700);
             Assert.Equal("Bedroom_2", View(game));
             game.HandleEvent("Bedroom_2.onDoor");
-            Assert.Equal("Floor1.Hallway", game.m_next_area);
-            Assert.Equal("LeftRoom_1", game.m_next_view);
+            game.Step(0.1, 10);
+            Assert.Equal("Floor1.Hallway", game.m_game_data.m_area);
+            Assert.Equal("LeftRoom_1", View(game));
         }
     }
 }

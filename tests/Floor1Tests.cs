@@ -146,8 +146,9 @@ namespace Game.Tests
                 {
                     game.HandleEvent("Closet_1.onRope");
                     game.Hold(Keys.A, 1.0 / 60, 1);
-                    // Floor2 is entered on the next Update
-                    Assert.Equal("Floor2", game.m_next_area);
+                    game.Step(0.1, 5);
+                    Assert.Equal("Floor2", game.m_game_data.m_area);
+                    Assert.Equal("Hallway_1", View(game));
                 }
                 finally
                 {
