@@ -242,25 +242,23 @@ namespace Game.Inventory
                 return;
             }
 
-            // the items in a row, the selected one (and the one to combine with) marked
-            SB.Begin(SpriteBlendMode.AlphaBlend);
-            for (int i = 0; i < m_items.Count; i++)
-            {
-                Rectangle slot = new Rectangle(Game.TS_AREA.Left + i * 110, Game.TS_AREA.Top + 40, 100, 100);
-                bool marked = i == m_selected || (m_state == INVENTORY_STATE.COMBINE && i == m_combine_with);
-                SB.Draw(m_black, slot, marked ? Color.DimGray : new Color(40, 40, 40));
-                if (m_items[i].Icon != null)
-                    SB.Draw(m_items[i].Icon, slot, Color.White);
-            }
-            SB.End();
-
             if (m_items.Count == 0)
             {
-                m_game.m_hud.DrawText(SB, "The inventory is empty.", new Vector2(Game.TS_AREA.Left, Game.TS_AREA.Top + 160), Color.White);
+                m_game.m_hud.DrawText(SB, "The inventory is empty.", new Vector2(Game.TS_AREA.Left, Game.TS_AREA.Top + 170), Color.White);
                 return;
             }
+            // the items in a row, the selected one (and the one to combine with) marked below
+            SB.Begin(SpriteBlendMode.AlphaBlend);
+            for (int i = 0; i < m_items.Count; i++)
+                if (m_items[i].Icon != null)
+                    SB.Draw(m_items[i].Icon, new Rectangle(Game.TS_AREA.Left + i * 110, Game.TS_AREA.Top + 40, 100, 100), Color.White);
+            SB.End();
+            m_game.m_hud.DrawText(SB, "^", new Vector2(Game.TS_AREA.Left + m_selected * 110 + 45, Game.TS_AREA.Top + 140), Color.White);
+            if (m_state == INVENTORY_STATE.COMBINE)
+                m_game.m_hud.DrawText(SB, "+", new Vector2(Game.TS_AREA.Left + m_combine_with * 110 + 45, Game.TS_AREA.Top + 140), Color.White);
+
             Item item = m_items[m_selected];
-            m_game.m_hud.DrawText(SB, item.m_name, new Vector2(Game.TS_AREA.Left, Game.TS_AREA.Top + 160), Color.White);
+            m_game.m_hud.DrawText(SB, item.m_name, new Vector2(Game.TS_AREA.Left, Game.TS_AREA.Top + 170), Color.White);
             if (m_state == INVENTORY_STATE.ACTIONS)
                 for (int i = 0; i < ACTIONS.Length; i++)
                     m_game.m_hud.DrawText(SB, ACTIONS[i], new Vector2(Game.TS_AREA.Left, Game.TS_AREA.Top + 200 + i * 30), i == m_action ? Color.White : Color.Gray);
