@@ -366,6 +366,7 @@ namespace Game
         {
             m_music_level = 0f;
             m_music_fade = 1;
+            ApplyMusicVolume();
         }
 
         public void FadeOutMusic()
