@@ -406,6 +406,12 @@ namespace Game
             return pressed;
         }
 
+        /// <summary> Up, Down, A and B as the pad (D-pad or left stick) and the keys give them. </summary>
+        protected static bool IsUp(GamePadState pad, KeyboardState keys) { return pad.DPad.Up == ButtonState.Pressed || pad.ThumbSticks.Left.Y > 0.5f || keys.IsKeyDown(Keys.Up); }
+        protected static bool IsDown(GamePadState pad, KeyboardState keys) { return pad.DPad.Down == ButtonState.Pressed || pad.ThumbSticks.Left.Y < -0.5f || keys.IsKeyDown(Keys.Down); }
+        protected static bool IsA(GamePadState pad, KeyboardState keys) { return pad.Buttons.A == ButtonState.Pressed || keys.IsKeyDown(Keys.A); }
+        protected static bool IsB(GamePadState pad, KeyboardState keys) { return pad.Buttons.B == ButtonState.Pressed || keys.IsKeyDown(Keys.B); }
+
         protected override void Update(GameTime gameTime)
         {
             TimeSpan elapsed = gameTime.ElapsedGameTime;
@@ -476,10 +482,10 @@ namespace Game
         {
             KeyboardState keys = Keyboard.GetState();
             GamePadState pad = GamePad.GetState(PLAYER_INDEX);
-            bool a = pad.Buttons.A == ButtonState.Pressed || keys.IsKeyDown(Keys.A);
-            bool b = pad.Buttons.B == ButtonState.Pressed || keys.IsKeyDown(Keys.B);
-            bool up = pad.DPad.Up == ButtonState.Pressed || pad.ThumbSticks.Left.Y > 0.5f || keys.IsKeyDown(Keys.Up);
-            bool down = pad.DPad.Down == ButtonState.Pressed || pad.ThumbSticks.Left.Y < -0.5f || keys.IsKeyDown(Keys.Down);
+            bool a = IsA(pad, keys);
+            bool b = IsB(pad, keys);
+            bool up = IsUp(pad, keys);
+            bool down = IsDown(pad, keys);
             bool left = pad.DPad.Left == ButtonState.Pressed || pad.ThumbSticks.Left.X < -0.5f || keys.IsKeyDown(Keys.Left);
             bool right = pad.DPad.Right == ButtonState.Pressed || pad.ThumbSticks.Left.X > 0.5f || keys.IsKeyDown(Keys.Right);
 
@@ -556,17 +562,17 @@ namespace Game
                 return m_show_game_menu;
             }
 
-            if (Pressed(ref m_d_up_pressed, pad.DPad.Up == ButtonState.Pressed || pad.ThumbSticks.Left.Y > 0.5f || keys.IsKeyDown(Keys.Up)))
+            if (Pressed(ref m_d_up_pressed, IsUp(pad, keys)))
                 m_game_menu_index = (m_game_menu_index + GAME_MENU.Length - 1) % GAME_MENU.Length;
-            if (Pressed(ref m_d_down_pressed, pad.DPad.Down == ButtonState.Pressed || pad.ThumbSticks.Left.Y < -0.5f || keys.IsKeyDown(Keys.Down)))
+            if (Pressed(ref m_d_down_pressed, IsDown(pad, keys)))
                 m_game_menu_index = (m_game_menu_index + 1) % GAME_MENU.Length;
             int change = (Pressed(ref m_right_pressed, pad.DPad.Right == ButtonState.Pressed || keys.IsKeyDown(Keys.Right)) ? 1 : 0)
                        - (Pressed(ref m_left_pressed, pad.DPad.Left == ButtonState.Pressed || keys.IsKeyDown(Keys.Left)) ? 1 : 0);
             if (GAME_MENU[m_game_menu_index] == "VOLUME" && change != 0)
                 ChangeVolume(change);
 
-            bool a = Pressed(ref m_a_pressed, pad.Buttons.A == ButtonState.Pressed || keys.IsKeyDown(Keys.A));
-            bool b = Pressed(ref m_b_pressed, pad.Buttons.B == ButtonState.Pressed || keys.IsKeyDown(Keys.B));
+            bool a = Pressed(ref m_a_pressed, IsA(pad, keys));
+            bool b = Pressed(ref m_b_pressed, IsB(pad, keys));
             if (start || b || (a && GAME_MENU[m_game_menu_index] == "RESUME"))
                 m_show_game_menu = false;
             else if (a && GAME_MENU[m_game_menu_index] == "EXIT GAME")
@@ -589,11 +595,11 @@ namespace Game
             KeyboardState keys = Keyboard.GetState();
             GamePadState pad = GamePad.GetState(PLAYER_INDEX);
 
-            if (Pressed(ref m_d_up_pressed, pad.DPad.Up == ButtonState.Pressed || pad.ThumbSticks.Left.Y > 0.5f || keys.IsKeyDown(Keys.Up)))
+            if (Pressed(ref m_d_up_pressed, IsUp(pad, keys)))
                 m_menu_index = (m_menu_index + m_menu_items.Count - 1) % m_menu_items.Count;
-            if (Pressed(ref m_d_down_pressed, pad.DPad.Down == ButtonState.Pressed || pad.ThumbSticks.Left.Y < -0.5f || keys.IsKeyDown(Keys.Down)))
+            if (Pressed(ref m_d_down_pressed, IsDown(pad, keys)))
                 m_menu_index = (m_menu_index + 1) % m_menu_items.Count;
-            if (Pressed(ref m_a_pressed, pad.Buttons.A == ButtonState.Pressed || keys.IsKeyDown(Keys.A)))
+            if (Pressed(ref m_a_pressed, IsA(pad, keys)))
                 onMenuSelected(m_menu_items[m_menu_index]);
         }
 
