@@ -134,12 +134,16 @@ namespace Game.Tests
             Assert.Equal("Bedroom_1", View(game));
             Assert.Equal(6, game.m_area.m_current_view.m_current_scene);
 
+            // the note is taken: the bathroom is built without the spirit scenes
+            game.m_game_data.SetState("Floor1.Apartment2.Bathroom.Spirit", "3");
+            game.m_game_data.SetState("Floor1.Apartment2.Bathroom_1.Note", "0");
             game.ChangeArea("Floor1.Apartment2", "Bathroom_1");
             game.Step();
             Click(game, 500, 200);
             Yes(game);
             Assert.True(game.m_inventory.FindItem("DollArmRight"));
             Assert.Equal("2", State(game, "Floor1.Apartment2.Bathroom.DollArm"));
+            Assert.Equal(3, game.m_area.m_current_view.m_current_scene);
         }
 
         [Fact]

@@ -219,7 +219,7 @@ namespace Game.World.Floor1.Apartment2.Bathroom
                     m_game.m_game_data.SetState("Floor1.Apartment2.Bathroom.DollArm", "2");
                     HandleDollArm("2");
 
-                    FadeFromScene(5);
+                    FadeFromScene(2);
                     m_game.onCursorOut();
                     break;
             }
