@@ -34,6 +34,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EscapeOpensTheGameMenu()
+        {
+            using (Game game = Enter("Hallway_2"))
+            {
+                game.Press(Keys.Escape);
+                Assert.True(game.m_show_game_menu);
+            }
+        }
+
+        [Fact]
         public void NumberLockOpensTheLockerOnItsCodeOnly()
         {
             using (Game game = Enter("Room2_2_Lock"))

@@ -104,6 +104,8 @@ namespace Game.World.Floor2
             // name with GetView.
             SetupViews();
 
+            m_game.m_game_menu_enabled = true;
+
             // construct ambient
             m_ambient = m_CL.LoadSound("World/Floor1/Intro/Room1/Sound/ambient");
             m_ambient_inst = m_ambient.CreateInstance();
