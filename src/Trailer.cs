@@ -79,13 +79,13 @@ namespace Game
             // The hallway has 555 frames and the OW clip 100, both packed 2x2 per texture and
             // played at 15 fps.
             m_hallway_anim = new TextureAnimation(m_game, CL.m_CM, "Trailer/Animations/Hallway/", 139, false);
-            m_hallway_anim.UseCombinedFrames(2, 2, 555);
+            m_hallway_anim.UseCombinedFrames(640, 360, 555);
             m_hallway_anim.SetFPS(15);
             m_hallway_anim.m_frame_smoothing = true;
             CL.AddContent(m_hallway_anim);
 
             m_ow_anim = new TextureAnimation(m_game, CL.m_CM, "Trailer/Animations/OW/", 25, false);
-            m_ow_anim.UseCombinedFrames(2, 2, 100);
+            m_ow_anim.UseCombinedFrames(640, 360, 100);
             m_ow_anim.SetFPS(15);
             m_ow_anim.m_frame_smoothing = true;
             CL.AddContent(m_ow_anim);
