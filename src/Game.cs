@@ -67,7 +67,7 @@ namespace Game
         /// <summary> The program argument "trailer" shows the Trailer instead of the Intro. </summary>
         public bool m_trailer_mode = Array.IndexOf(Environment.GetCommandLineArgs(), "trailer") > 0;
         /// <summary> Where the saved game and the settings are kept. </summary>
-        public static string SAVE_FOLDER = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
+        public static string SAVE_FOLDER = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Game");
         protected Random m_random = new Random();
 
         public GameData m_game_data = new GameData();
