@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
-"""Writes the blank content placeholders under Content/: 1x1 PNG textures, silent SoundEffect .xnb
-files and the Song .xnb files naming Music/silence.ogg (the .ogg and the fonts are built separately)."""
+"""Writes the blank content placeholders under Content/: 1x1 PNG textures, 8x4 collision masks with one
+opaque cell, silent SoundEffect .xnb files and the Song .xnb files naming Music/silence.ogg (the .ogg and the fonts are built separately)."""
 import os, struct, zlib
 
 ROOT = os.path.dirname(os.path.abspath(__file__))
@@ -26,14 +26,10 @@ TEXTURES = {
     F1 + "Apartment2/Bathroom": "bathtub_shard_zoom bathtub_zoom_blood bathtub_zoom_drapperi bathtub_zoom_empty"
         " bathtub_zoom_shard secret_cryptogram_zoom secret_cryptogram_zoom2 vinkel1_dockarm vinkel1_drapperi"
         " vinkel1_inget_drapperiblod vinkel1_note vinkel2",
-    F1 + "Apartment2/Bathroom/Collision": "collision_bathtub_zoom_blood collision_bathtub_zoom_drapperi",
     F1 + "Apartment2/Bedroom": "bed_dollarm1 bed_dollarm2 bed_empty1 bed_empty2 bed_zoom1 bed_zoom2 vinkel1 vinkel1_2"
         " vinkel1_bed1 vinkel1_bed2 vinkel1_beddollarm1 vinkel1_beddollarm2 vinkel1_bedempty1 vinkel1_bedempty2"
         " vinkel2 vinkel2_2 vinkel_bathroomdoor1 vinkel_bathroomdoor1_2",
-    F1 + "Apartment2/Bedroom/Collision": "collision_bathroomdoor collision_bathroomdoor_zoom collision_bed"
-        " collision_bed2 collision_bed_zoom collision_doorout",
     F1 + "Apartment3": "view1 view2 view3",
-    F1 + "Apartment3/Collision": "collision_board",
     F1 + "Apartment3/Duel": "arrow_down arrow_left arrow_right arrow_up blackboard blackboard_gate corners dot krita"
         " walls_bottom walls_bottom_left_stop walls_bottom_right_stop walls_bottom_stop walls_left walls_left_right"
         " walls_left_stop walls_right walls_right_stop walls_top walls_top_left_stop walls_top_right_stop"
@@ -44,23 +40,49 @@ TEXTURES = {
         " exit_zoom_nolamp front_view front_view_nolamp left_view owhite_door_zoom own_door vinkel1_doll_empty"
         " vinkel1_doll_empty2 vinkel1_doll_hacksaw vinkel1_doll_hacksaw2 vinkel3_opendoor_0x495",
     F1 + "Hallway/Closet": "dollleg_zoom dollleg_zoom_empty view_1_boxes view_1_norope view_1_rope view_2",
-    F1 + "Hallway/Collision": "collision_closet_rope collision_left_door collision_own_door collision_skrubb_door"
-        " left_room_collision left_room_door_collision",
     F1 + "Hallway/LeftRoom": "left_room left_room_door view_3",
     F2 + "Hallway": "lock_zoom lock_zoom_key view1_blood view1_krok view2 view2_key view_norope view_rope",
-    F2 + "Hallway/Collision": "collision_hook door1_collision door2_collision view1_hole view1_rope_collision",
     F2 + "Room1": "key_zoom kula spel_zoom spel_zoom_darker spel_zoom_shadow spis_ember spis_ember_handtag spis_ved"
         " vinkel1_ember vinkel1_ved vinkel2 vinkel2_note vinkel_door",
-    F2 + "Room1/Collision": "ball_collision board_collision kollision_door kollision_spel",
+    F2 + "Room1/Collision": "ball_collision board_collision",
     F2 + "Room2": "box table_cryptogram_zoom table_cryptogram_zoom_translation table_empty table_note_387x196"
         " table_photo_lighter view1_lighter_394x149 view1_nolighter_394x149 view1_photo430x125 view2"
         " view2_blade_240x110 view2_box_zoom_blade view2_box_zoom_empty view2_hand415x144 view2_locker_open1"
         " view2_locker_open2 view3",
-    F2 + "Room2/Collision": "view3_door",
     F2 + "Room2/Cryptogram/Letters": "a e l m n o r s u v w y",
     F2 + "Room2/Cryptogram/Symbols": " ".join("symbol_%02d" % i for i in range(1, 13)),
     F2 + "Room2/Lock": "lock_zoom",
     F2 + "Room2/Lock/Numbers": " ".join(str(i) for i in range(10)),
+}
+# The collision images that CursorTriggers take, each with the navigator edges its view turns with
+# (L left, R right, D down). In sorted order each marks the first free cell of an 8x4 grid over the
+# view (160x180 px a cell) that lies on none of those edges, so no two hotspots overlap and none hides
+# an edge; no rectangle hotspot of these views fits in a cell. The ball game's masks above stay blank.
+GRID_W, GRID_H = 8, 4
+COLLISION = {
+    F1 + "Apartment2/Bathroom/Collision/collision_bathtub_zoom_blood": "",
+    F1 + "Apartment2/Bathroom/Collision/collision_bathtub_zoom_drapperi": "",
+    F1 + "Apartment2/Bedroom/Collision/collision_bathroomdoor": "D",
+    F1 + "Apartment2/Bedroom/Collision/collision_bathroomdoor_zoom": "",
+    F1 + "Apartment2/Bedroom/Collision/collision_bed": "D",
+    F1 + "Apartment2/Bedroom/Collision/collision_bed2": "D",
+    F1 + "Apartment2/Bedroom/Collision/collision_bed_zoom": "",
+    F1 + "Apartment2/Bedroom/Collision/collision_doorout": "D",
+    F1 + "Apartment3/Collision/collision_board": "LD",
+    F1 + "Hallway/Collision/collision_closet_rope": "D",
+    F1 + "Hallway/Collision/collision_left_door": "LRD",
+    F1 + "Hallway/Collision/collision_own_door": "LRD",
+    F1 + "Hallway/Collision/collision_skrubb_door": "LRD",
+    F1 + "Hallway/Collision/left_room_collision": "D",
+    F1 + "Hallway/Collision/left_room_door_collision": "",
+    F2 + "Hallway/Collision/collision_hook": "D",
+    F2 + "Hallway/Collision/door1_collision": "",
+    F2 + "Hallway/Collision/door2_collision": "",
+    F2 + "Hallway/Collision/view1_hole": "D",
+    F2 + "Hallway/Collision/view1_rope_collision": "D",
+    F2 + "Room1/Collision/kollision_door": "LD",
+    F2 + "Room1/Collision/kollision_spel": "LR",
+    F2 + "Room2/Collision/view3_door": "LD",
 }
 ITEMS = {
     "Blade": "blade blade_medium", "Coal": "coal coal_medium",
@@ -127,10 +149,13 @@ def write(asset, data):
         f.write(data)
 
 
-def png(size, rgba):
+def png(size, rgba, height=None, lit=-1):
+    """A size x height (square by default) PNG of one colour; pixel number lit is opaque white."""
+    height = height or size
     chunk = lambda t, d: struct.pack(">I", len(d)) + t + d + struct.pack(">I", zlib.crc32(t + d))
-    rows = b"".join(b"\0" + bytes(rgba) * size for _ in range(size))
-    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", size, size, 8, 6, 0, 0, 0))
+    rows = b"".join(b"\0" + b"".join(bytes((255,) * 4 if y * size + x == lit else rgba) for x in range(size))
+                    for y in range(height))
+    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", size, height, 8, 6, 0, 0, 0))
             + chunk(b"IDAT", zlib.compress(rows, 9)) + chunk(b"IEND", b""))
 
 
@@ -170,6 +195,13 @@ def main():
     for t in VISIBLE.split():
         write(t + ".png", white)
     write("HUD/black.png", black)
+    free = list(range(GRID_W * GRID_H))
+    for t in sorted(COLLISION):
+        edges = COLLISION[t]
+        cell = next(c for c in free if not ("L" in edges and c % GRID_W == 0 or "R" in edges and c % GRID_W == GRID_W - 1
+                                            or "D" in edges and c // GRID_W == GRID_H - 1))
+        free.remove(cell)
+        write(t + ".png", png(GRID_W, (0, 0, 0, 0), GRID_H, cell))
     effect = sound()
     for d, names in SOUNDS.items():
         for n in names.split():

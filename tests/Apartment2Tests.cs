@@ -61,11 +61,10 @@ namespace Game.Tests
             Assert.Equal("0", State(game, "Music"));
             Click(game, 300, 150);
             Assert.Equal("Bathroom_1_1", View(game));
-            // hotspots drawn by blank collision images fire through their events
-            game.HandleEvent("Bathroom_1_1.onDrapery");
+            Click(game, 240, 90);
             Yes(game);
             Assert.Equal("Bathroom_1_1_1", View(game));
-            game.HandleEvent("Bathroom_1_1_1.onAskDrain");
+            Click(game, 80, 90);
             Yes(game);
             Assert.False(game.m_input_enabled);
             game.Step(0.1, 80);
@@ -122,7 +121,7 @@ namespace Game.Tests
         {
             // the doll in Apartment1 has been taken
             using Game game = Enter("Bedroom_1_2", "Floor1.Apartment1.Bedroom_1.BedState", "1", "Floor1.Apartment2.Bathroom.DollArm", "1");
-            game.HandleEvent("Bedroom_1_2.onAskBed");
+            Click(game, 1040, 90);
             Yes(game);
             Assert.Equal("2", State(game, "Floor1.Apartment1.Bedroom_1.BedState"));
             Click(game, 300, 180);
@@ -153,8 +152,7 @@ namespace Game.Tests
             Assert.Equal("3", State(game, "Music"));
             Click(game, 640, 700);
             Assert.Equal("Bedroom_2", View(game));
-            game.HandleEvent("Bedroom_2.onDoor");
-            game.Step(0.1, 10);
+            Click(game, 1200, 90);
             Assert.Equal("Floor1.Hallway", game.m_game_data.m_area);
             Assert.Equal("LeftRoom_1", View(game));
         }

@@ -22,7 +22,7 @@ namespace Game.Tests
             return game.m_area.m_current_view.m_name;
         }
 
-        /// <summary> Enters View_1 and zooms into the blackboard (its hotspot image is blank, so the trigger is fired). </summary>
+        /// <summary> Enters View_1 and zooms into the blackboard by firing its hotspot. </summary>
         static View EnterDuel(Game game)
         {
             if (game.m_area == null)
@@ -57,6 +57,22 @@ namespace Game.Tests
         {
             object arrow = ((IList)F(duel, "m_arrows"))[(int)F(duel, "m_current_arrow")];
             return F(arrow, "m_state").ToString();
+        }
+
+        [Fact]
+        public void BoardCellPickedWithTheCursorOpensTheDuel()
+        {
+            using (Game game = GameDriver.Start())
+            {
+                game.ChangeArea("Floor1.Apartment3", "View_1");
+                game.Step();
+                // from the middle of the view to (220, 240), in the board's cell (160-320, 180-360)
+                game.Hold(Keys.Left, 0.1, 7);
+                game.Hold(Keys.Up, 0.1, 2);
+                game.Press(Keys.A);
+                game.Step(0.1, 6);
+                Assert.Equal("Duel", ViewName(game));
+            }
         }
 
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary> Floor2 entered directly; blank collision images fire through their events. </summary>
+    /// <summary> Floor2 entered directly; some hotspots are fired through their events. </summary>
     public class Floor2Tests
     {
         static Game Enter(string view, params string[] items)
