@@ -1,6 +1,7 @@
 #!/usr/bin/env python3
 """Writes the blank content placeholders under Content/: 1x1 PNG textures, 8x4 collision masks with one
-opaque cell, silent SoundEffect .xnb files and the Song .xnb files naming Music/silence.ogg (the .ogg and the fonts are built separately)."""
+opaque cell, silent SoundEffect .xnb files and the Song .xnb files naming Music/silence.ogg (the .ogg
+and the fonts are built separately)."""
 import os, struct, zlib
 
 ROOT = os.path.dirname(os.path.abspath(__file__))
@@ -149,13 +150,12 @@ def write(asset, data):
         f.write(data)
 
 
-def png(size, rgba, height=None, lit=-1):
-    """A size x height (square by default) PNG of one colour; pixel number lit is opaque white."""
-    height = height or size
+def png(width, height, rgba, lit=-1):
+    """A width x height PNG of one colour; pixel number lit is opaque white."""
     chunk = lambda t, d: struct.pack(">I", len(d)) + t + d + struct.pack(">I", zlib.crc32(t + d))
-    rows = b"".join(b"\0" + b"".join(bytes((255,) * 4 if y * size + x == lit else rgba) for x in range(size))
+    rows = b"".join(b"\0" + b"".join(bytes((255,) * 4 if y * width + x == lit else rgba) for x in range(width))
                     for y in range(height))
-    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", size, height, 8, 6, 0, 0, 0))
+    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 6, 0, 0, 0))
             + chunk(b"IDAT", zlib.compress(rows, 9)) + chunk(b"IEND", b""))
 
 
@@ -185,7 +185,7 @@ def sound(rate=22050, ms=100):
 
 
 def main():
-    clear, white, black = png(1, (0, 0, 0, 0)), png(16, (255, 255, 255, 255)), png(1, (0, 0, 0, 255))
+    clear, white, black = png(1, 1, (0, 0, 0, 0)), png(16, 16, (255, 255, 255, 255)), png(1, 1, (0, 0, 0, 255))
     textures = [d + "/" + n for d, names in TEXTURES.items() for n in names.split()]
     textures += ["Inventory/Items/%s/%s" % (d, n) for d, names in ITEMS.items() for n in names.split()]
     textures += ["Inventory/Items/%s/Model/0" % m for m in MODELS.split()]
@@ -201,7 +201,7 @@ def main():
         cell = next(c for c in free if not ("L" in edges and c % GRID_W == 0 or "R" in edges and c % GRID_W == GRID_W - 1
                                             or "D" in edges and c // GRID_W == GRID_H - 1))
         free.remove(cell)
-        write(t + ".png", png(GRID_W, (0, 0, 0, 0), GRID_H, cell))
+        write(t + ".png", png(GRID_W, GRID_H, (0, 0, 0, 0), cell))
     effect = sound()
     for d, names in SOUNDS.items():
         for n in names.split():
