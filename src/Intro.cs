@@ -89,6 +89,8 @@ namespace Game
                         {
                             m_alpha = 255.0f;
                             m_state = INTRO_STATE.SHOW_LOGO;
+                            // The logo is held for two seconds before it fades out.
+                            m_timer = 2.0f;
                         }
                         break;
                     case INTRO_STATE.SHOW_LOGO:

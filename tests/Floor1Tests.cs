@@ -111,6 +111,11 @@ namespace Game.Tests
                     Assert.Equal("1", State(game, DOLL + limb + "Attached"));
                 Assert.Equal("4", State(game, DOLL + "DollState"));
                 Assert.Equal("1", State(game, "Floor1.Hallway.FrontView_1.DollState"));
+
+                // the repaired doll is still on the table when the bedroom is entered again
+                game.ChangeArea("Floor1.Apartment1", "Bedroom_1_1");
+                game.Step();
+                Assert.Equal(3, game.m_area.m_current_view.m_current_scene);
             }
         }
 
@@ -127,6 +132,25 @@ namespace Game.Tests
                 UseFirstItem(game);
                 Assert.Equal("2", State(game, "Floor1.Hallway.Closet_1.State"));
                 Assert.False(game.m_inventory.FindItem("Rope"));
+            }
+        }
+
+        [Fact]
+        public void TheClosetSpiritPlaysOverTheBloodAndFadesBackToIt()
+        {
+            using (Game game = GameDriver.Start())
+            {
+                game.m_game_data.SetState("Floor1.Hallway.Closet_1.State", "2");
+                game.m_game_data.SetState("Floor2.Hallway.Blood", "1");
+                game.m_game_data.SetState("Floor1.Hallway.Spirit", "1");
+                game.ChangeArea("Floor1.Hallway", "Closet_1");
+                game.Step();
+                Assert.Equal(4, game.m_area.m_current_view.m_current_scene);
+                Assert.False(game.m_input_enabled);
+                game.Step(0.1, 130);
+                Assert.Equal("0", State(game, "Floor1.Hallway.Spirit"));
+                Assert.True(game.m_input_enabled);
+                Assert.Equal(3, game.m_area.m_current_view.m_current_scene);
             }
         }
 

@@ -35,7 +35,7 @@ namespace Game.Inventory.Items
 													(Game.VIEW_RECT.Height - m_icon_large.Height*2)/2,
 													m_icon_large.Width*2, m_icon_large.Height*2);
 
-				SB.Begin(SpriteBlendMode.Additive);
+				SB.Begin(SpriteBlendMode.AlphaBlend);
 				SB.Draw(m_icon_large, dest_rect, color);
 				SB.End();
 			}

@@ -175,6 +175,7 @@ namespace Game.World.Floor2
                     {
                         m_game.m_game_data.SetState("Music", "0");
                         m_game.FadeOutMusic();
+                        m_fade_out_ambient = false;
                         m_ambient_inst.Play();
                         // Volume is taken from the current setting on every start, since a fade
                         // may have left it at 0.

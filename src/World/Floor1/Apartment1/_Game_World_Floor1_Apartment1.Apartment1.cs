@@ -108,6 +108,7 @@ namespace Game.World.Floor1.Apartment1 {
 						m_game.m_game_data.SetState("Music", "0");
 						m_game.FadeOutMusic();
 
+						this.m_fade_out_ambient = false;
 						m_ambient_inst.Play();
 						m_ambient_inst.Volume = m_game.m_game_settings.m_sound_volume * 0.1f;
 						m_ambient_volume = m_ambient_inst.Volume;

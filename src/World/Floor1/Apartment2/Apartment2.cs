@@ -194,6 +194,7 @@ namespace Game.World.Floor1.Apartment2
                     {
                         m_game.m_game_data.SetState("Music", "0");
                         m_game.FadeOutMusic();
+                        m_fade_out_ambient = false;
                         m_ambient_inst.Play();
                         // Volume is reapplied in case the setting changed, or a fade-out lowered
                         // it, since the last play.

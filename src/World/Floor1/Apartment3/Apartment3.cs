@@ -388,6 +388,10 @@ namespace Game.World.Floor1.Apartment3
             {
                 m_fl2.Draw(SB);
             }
+            if (m_fl3 != null)
+            {
+                m_fl3.Draw(SB);
+            }
 
 
             if (m_effect != null)

@@ -149,6 +149,7 @@ namespace Game.World.Floor1.Hallway
                     {
                         m_game.m_game_data.SetState("Music", "0");
                         m_game.FadeOutMusic();
+                        m_fade_out_ambient = false;
                         m_ambient_inst.Play();
                         // Volume is reset because an earlier fade-out may have left it at 0.
                         m_ambient_inst.Volume = m_game.m_game_settings.m_sound_volume * 0.1f;

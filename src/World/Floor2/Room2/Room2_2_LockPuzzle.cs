@@ -123,8 +123,7 @@ namespace Game.World.Floor2.Room2
                 m_lock_numbers[i].m_texture = m_lock_textures[m_lock_numbers[i].m_number];
             }
 
-            // Nothing here stops a second unlock. After a match, the B button or further dial
-            // turns that keep the code matched would run this block again.
+            // Input stops once the code matches, so the unlock runs only once.
             if ( m_lock_numbers[0].m_number == 1 && m_lock_numbers[1].m_number == 4 && m_lock_numbers[2].m_number == 7 )
             {
                 //Unlock locker
@@ -132,6 +131,7 @@ namespace Game.World.Floor2.Room2
                 m_game.HandleEvent( "Room2_2.onLockerUnlocked" );
                 m_game.PlaySound( m_unlock_sound, 0.3f ); 
                 m_game.PlaySound( m_locker_open );
+                m_update_puzzle = false;
                 // Leaves the puzzle through the same trigger as the back button. m_back_trigger is
                 // assigned in Setup, so that must have run before any dial can reach the code.
                 m_game.ActivateTrigger( m_back_trigger );
@@ -158,7 +158,7 @@ namespace Game.World.Floor2.Room2
         public override void Update( TimeSpan elapsed )
         {
             base.Update( elapsed );
-            // Cleared when B is pressed, so input stops during the fade out. Reset sets it again
+            // Cleared when B is pressed or the lock opens, so input stops during the fade out. Reset sets it again
             // when the view is re-entered.
             if ( !m_update_puzzle ) return;
             

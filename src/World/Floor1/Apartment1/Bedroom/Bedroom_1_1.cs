@@ -30,22 +30,23 @@ namespace Game.World.Floor1.Apartment1.Bedroom
             //
             // First scene is when doll doesn't have attached body parts.
             m_scenes.Add(new Scene(m_room.m_CL.LoadTexture(m_room.m_content_path + "Bedroom/zoom_table_doll")));
-            // Scenes 0 and 1 always exist; 2 and 3 are added only when DollState is "2" or "3".
+            // Scenes 0 and 1 always exist; 2 and 3 are added only when DollState is "2", "3" or "4".
             m_scenes.Add(new Scene(m_room.m_CL.LoadTexture(m_room.m_content_path + "Bedroom/zoom_table_nodoll")));
 
             //
             // Load body parts ...
             if (
                 m_game.m_game_data.GetState("Floor1.Apartment1.Bedroom_1_1.DollState") == "2" ||
-                m_game.m_game_data.GetState("Floor1.Apartment1.Bedroom_1_1.DollState") == "3"
+                m_game.m_game_data.GetState("Floor1.Apartment1.Bedroom_1_1.DollState") == "3" ||
+                m_game.m_game_data.GetState("Floor1.Apartment1.Bedroom_1_1.DollState") == "4"
                 )
             {
                 // Scene 2, missing parts, is the only scene that draws the doll part textures.
                 m_scenes.Add(new Scene(m_room.m_CL.LoadTexture(m_room.m_content_path + "Bedroom/zoom_table_doll_missingparts")));
                 m_scenes.Add(new Scene(m_room.m_CL.LoadTexture(m_room.m_content_path + "Bedroom/zoom_table_doll_puttogether")));
 
-                // These textures stay null unless DollState was "2" or "3" when the view was
-                // built.
+                // These textures stay null unless DollState was "2", "3" or "4" when the view
+                // was built.
                 m_doll_arm_left = m_room.m_CL.LoadTexture(m_room.m_content_path + "/Bedroom/doll_arm_left478x124");
                 m_doll_arm_right = m_room.m_CL.LoadTexture(m_room.m_content_path + "/Bedroom/doll_arm_right413x172");
                 m_doll_leg_left = m_room.m_CL.LoadTexture(m_room.m_content_path + "/Bedroom/doll_leg_left502x168");

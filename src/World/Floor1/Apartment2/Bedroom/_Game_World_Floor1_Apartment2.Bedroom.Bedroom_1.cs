@@ -68,14 +68,17 @@ namespace Game.World.Floor1.Apartment2.Bedroom {
 			ct.m_enabled = false;
 			m_triggers.Add(ct);
 
-			// Only states 1 and 2 are restored here; state 3 leaves both bed triggers disabled and
-			// the scene unchanged at setup.
+			// States 1 to 3 are restored here.
 			if(m_game.m_game_data.GetState("Floor1.Apartment1.Bedroom_1.BedState") == "1")  {
 				HandleBedState(1);
 			}
 
 			if(m_game.m_game_data.GetState("Floor1.Apartment1.Bedroom_1.BedState") == "2")  {
 				HandleBedState(2);
+			}
+
+			if(m_game.m_game_data.GetState("Floor1.Apartment1.Bedroom_1.BedState") == "3")  {
+				HandleBedState(3);
 			}
 		}
 

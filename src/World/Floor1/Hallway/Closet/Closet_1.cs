@@ -144,16 +144,17 @@ namespace Game.World.Floor1.Hallway.Closet
                 HandleRope();
             }
 
-            // have we seen the spirit on view 2 yet?
-            if (m_game.m_game_data.GetState("Floor1.Hallway.Spirit") == "1")
-            {
-                HandleSpirit();
-            }
-
             // have we seen the blood?
             if (m_game.m_game_data.GetState("Floor2.Hallway.Blood") == "1")
             {
                 HandleBlood();
+            }
+
+            // have we seen the spirit on view 2 yet? Checked after the blood, so the spirit
+            // returns to the blood scene.
+            if (m_game.m_game_data.GetState("Floor1.Hallway.Spirit") == "1")
+            {
+                HandleSpirit();
             }
 
             // have we picked up the leg?
@@ -225,7 +226,8 @@ namespace Game.World.Floor1.Hallway.Closet
                 m_game.m_input_enabled = false;
                 m_game.m_inventory_enabled = false;
                 m_game.m_show_cursor = false;
-                ChangeScene(3);
+                // The spirit is the last scene: 3, or 4 after the blood.
+                ChangeScene(m_scenes.Count - 1);
                 m_spirit_anim.Play();
                 m_game.PlaySound(m_spirit_sound, 1, 0, -1);
                 m_game.m_hud.m_state = HUD.HUD_STATE.NONE;
@@ -428,13 +430,13 @@ namespace Game.World.Floor1.Hallway.Closet
                         m_game.m_show_cursor = false;
 
                         // The spirit animation is NO_LOOP, so it stops after one play. The view
-                        // then returns to the scene saved in HandleSpirit and fades out from scene
-                        // 3.
+                        // then returns to the scene saved in HandleSpirit and fades out from the
+                        // spirit scene, the last one.
                         if (m_spirit_anim.m_state == Animation2D.ANIM_STATE.ANIM_STATE_STOPPED)
                         {
                             m_spirit_state = SPIRIT_STATE.FADE_OUT;
                             ChangeScene(m_prev_scene);
-                            FadeFromScene(3);                         
+                            FadeFromScene(m_scenes.Count - 1);                         
                         }
                     }
                     break;
