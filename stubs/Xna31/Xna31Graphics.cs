@@ -71,11 +71,6 @@ namespace Microsoft.Xna.Framework.Graphics
             public RenderState RenderState => s_render_states.GetValue(device, d => new RenderState(d));
         }
 
-        public static void Begin(this SpriteBatch SB, SpriteBlendMode blend_mode)
-        {
-            Begin(SB, blend_mode, SpriteSortMode.Deferred, SaveStateMode.None);
-        }
-
         /// <summary>
         /// Sets the blend of the mode and leaves the stencil and colour-write states as they are, as
         /// XNA 3.1 did. Sprites are sent as they are drawn, so states set between Begin and a Draw
@@ -111,6 +106,7 @@ public static class Xna31SpriteBatch
 {
     public static void Begin(this Microsoft.Xna.Framework.Graphics.SpriteBatch SB, Microsoft.Xna.Framework.Graphics.SpriteBlendMode blend_mode)
     {
-        Microsoft.Xna.Framework.Graphics.Xna31Graphics.Begin(SB, blend_mode);
+        Microsoft.Xna.Framework.Graphics.Xna31Graphics.Begin(SB, blend_mode, Microsoft.Xna.Framework.Graphics.SpriteSortMode.Deferred,
+                                                             Microsoft.Xna.Framework.Graphics.SaveStateMode.None);
     }
 }
