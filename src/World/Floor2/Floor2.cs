@@ -135,6 +135,9 @@ namespace Game.World.Floor2
                 m_ambient_inst.Dispose();
                 m_ambient_inst = null;
             }
+            m_rope_sound = null;
+            m_rope_sound_inst.Dispose();
+            m_rope_sound_inst = null;
 
             base.Clear();
         }

@@ -185,6 +185,8 @@ namespace Game.World.Floor2.Room1
             m_ball_hole_sound = null;
             m_ball_wall_sound = null;
             m_ball_roll_sound = null;
+            m_ball_roll_sound_inst.Dispose();
+            m_ball_roll_sound_inst = null;
 
             m_shadow = null;
             m_ball = null;
