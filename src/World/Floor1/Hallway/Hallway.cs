@@ -36,7 +36,7 @@ namespace Game.World.Floor1.Hallway
             l_anim.SetFPS(3.75f);
             l_anim.m_frame_smoothing = true;
             l_anim.UseCombinedFrames(640, 360, 31);
-            m_CL.AddContent((SGSCore.SGSContent)l_anim);
+            m_CL.AddContent(l_anim);
 
             // The broken bars variant is loaded only once the doll state has been set.
             if(m_game.m_game_data.GetState("Floor1.Hallway.FrontView_1.DollState") != "")
@@ -45,7 +45,7 @@ namespace Game.World.Floor1.Hallway
                 l_anim.SetFPS(3.75f);
                 l_anim.m_frame_smoothing = true;
                 l_anim.UseCombinedFrames(640, 360, 31);
-                m_CL.AddContent((SGSCore.SGSContent)l_anim);
+                m_CL.AddContent(l_anim);
             }
 
             if (m_game.m_game_data.GetState("Floor1.Hallway.Spirit") == "1")
@@ -55,7 +55,7 @@ namespace Game.World.Floor1.Hallway
                 l_anim.SetFPS(3.75f / 2);
                 l_anim.m_frame_smoothing = true;
                 l_anim.UseCombinedFrames(640, 360, 20);
-                m_CL.AddContent((SGSCore.SGSContent)l_anim);
+                m_CL.AddContent(l_anim);
             }
 
             if (m_game.m_game_data.GetState("Floor2.Hallway.Blood") == "1")
@@ -66,7 +66,7 @@ namespace Game.World.Floor1.Hallway
                 l_anim.SetFPS(3.75f / 2);
                 l_anim.m_frame_smoothing = true;
                 l_anim.UseCombinedFrames(640, 360, 20);
-                m_CL.AddContent((SGSCore.SGSContent)l_anim);
+                m_CL.AddContent(l_anim);
             }
 
             // All views are created before SetupViews, because their Setup methods look each other

@@ -34,7 +34,7 @@ namespace Game.World.Floor1.Apartment1.Bedroom
             ViewTrigger v = new ViewTrigger(m_game, this, m_room.GetView("Bedroom_1_1"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_OUT);
             // Hotspot 100 wide and 45 tall at (440, 265). It becomes m_triggers[0].
             CursorTrigger t = new CursorTrigger(m_game, new Rectangle(440, 265, 540, 310), v, Trigger.TRIGGER_TYPE.ZOOM);
-            m_triggers.Add((Trigger)t);
+            m_triggers.Add(t);
 
             v = new ViewTrigger(m_game, this, m_room.GetView("Bedroom_1_2"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_OUT);
             t = new CursorTrigger(m_game, new Rectangle(265, 85, 475, 250), v, Trigger.TRIGGER_TYPE.ZOOM);

@@ -299,13 +299,13 @@ namespace Game.World.Floor1.Apartment1.Bedroom
                 Vector2 ls_diff = ls - m_ls_goal;
                 // The distance to a unit goal is about 0..2; times 0.25 and clamped, it is 0..0.5,
                 // then inverted so 0.5 means on target.
-                ls_dist = Math.Min( 0.5f, (float)Math.Abs( ls_diff.Length() ) * 0.25f );
+                ls_dist = Math.Min( 0.5f, Math.Abs( ls_diff.Length() ) * 0.25f );
                 ls_dist = 0.5f - ls_dist;
             }
             if( rs.Length() > 0.5f )
             {
                 Vector2 rs_diff = rs - m_rs_goal;
-                rs_dist = Math.Min( 0.5f, (float)Math.Abs( rs_diff.Length() ) * 0.25f );
+                rs_dist = Math.Min( 0.5f, Math.Abs( rs_diff.Length() ) * 0.25f );
                 rs_dist = 0.5f - rs_dist;
             }
             // The index runs 0..50. One perfect stick alone gives only 25, so both sticks are

@@ -36,7 +36,7 @@ namespace Game.World.Floor1.Apartment1.Bedroom
             //setup all triggers for the scene
             m_back_trigger = new ViewTrigger(m_game, this, m_room.GetView("Bedroom_1_2"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_TO_BLACK);
             CursorTrigger t = new CursorTrigger(m_game, new Rectangle(300, 125, 330, 195), "Bedroom_1_2_1.onRefill", Trigger.TRIGGER_TYPE.USE_SMALL);
-            m_triggers.Add((Trigger)t);
+            m_triggers.Add(t);
         }
 
         public override void Reset()

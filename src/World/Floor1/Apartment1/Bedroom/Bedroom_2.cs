@@ -28,7 +28,7 @@ namespace Game.World.Floor1.Apartment1.Bedroom
             // XNA Rectangle is x, y, width, height: a hotspot 380 wide and 340 tall starting at
             // (235, 20).
             CursorTrigger t = new CursorTrigger(m_game, new Rectangle(235, 20, 380, 340), "Bedroom_2.onDoor", Trigger.TRIGGER_TYPE.USE);
-            m_triggers.Add((Trigger)t);
+            m_triggers.Add(t);
         }
 
         public override void Reset()

@@ -38,7 +38,7 @@ namespace Game.World.Floor1.Apartment2.Bathroom
             ViewTrigger v = new ViewTrigger(m_game, this, m_room.GetView("Bathroom_1_1_2_1"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_OUT);
             // Zoom hotspot to Bathroom_1_1_2_1. It is m_triggers[0], which HandleState disables.
             CursorTrigger t = new CursorTrigger(m_game, new Rectangle(325, 270, 355, 330), v, Trigger.TRIGGER_TYPE.ZOOM_SMALL);
-            m_triggers.Add((Trigger)t);
+            m_triggers.Add(t);
 
             // Restores the saved state on Setup, so the shard stays gone when the view is rebuilt.
             if(m_game.m_game_data.GetState("Floor1.Apartment2.Bathroom_1_1_2.State") == "1")

@@ -1825,7 +1825,7 @@ namespace Game.World.Floor1.Apartment3.Room1
             // The A-button hint is centred horizontally as a single unit of icon, a 10-pixel gap
             // and the text, and fades in with m_hud_alpha.
             string button_text = "TOGGLE DIRECTION";
-            float button_width = (float)(this.m_game.m_inventory.m_a_button.Width + 10 + this.m_game.m_hud.m_font.MeasureString(button_text).X);
+            float button_width = this.m_game.m_inventory.m_a_button.Width + 10 + this.m_game.m_hud.m_font.MeasureString(button_text).X;
             Vector2 button_pos = new Vector2((Game.VIEW_RECT.Width - button_width) / 2.0f, Game.TS_AREA.Bottom - this.m_game.m_inventory.m_a_button.Height);
 
             SB.Begin(SpriteBlendMode.AlphaBlend);

@@ -27,7 +27,7 @@ namespace Game.World.Floor1.Hallway.LeftRoom
             ViewTrigger left_trigger = new ViewTrigger(m_game,this,m_room.GetView("LeftRoom_1_1"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_OUT);
             // The hotspot shape comes from a collision image rather than a rectangle. Clicking it
             // runs the wrapped view trigger, which fades into LeftRoom_1_1.
-            CursorTrigger strigger = new CursorTrigger(m_game, m_room.m_CL, m_room.m_content_path + "Collision/left_room_collision", (Trigger)left_trigger, Trigger.TRIGGER_TYPE.ZOOM);
+            CursorTrigger strigger = new CursorTrigger(m_game, m_room.m_CL, m_room.m_content_path + "Collision/left_room_collision", left_trigger, Trigger.TRIGGER_TYPE.ZOOM);
             m_triggers.Add(strigger);
         }
         //--------------------------------------------------------//

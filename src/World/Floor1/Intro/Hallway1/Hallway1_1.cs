@@ -24,7 +24,7 @@ namespace Game.World.Floor1.Intro.Hallway1
 			m_anim.m_state = Animation2D.ANIM_STATE.ANIM_STATE_STOPPED;
 
 			m_scenes.Add(
-				(Scene)new SceneAnimation((Animation2D)this.m_anim)
+				new SceneAnimation(this.m_anim)
 				);
 
 			m_breath = m_room.m_CL.LoadSound(m_room.m_content_path + @"Hallway1/Sound/breath");
