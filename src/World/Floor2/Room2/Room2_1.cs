@@ -400,10 +400,10 @@ namespace Game.World.Floor2.Room2
                     case TEXT_STATE.FADE_OUT:
                         // Centred horizontally, with the bottom of the text on the bottom of
                         // TS_AREA.
-                        var textPos = m_game.m_hud.m_font2.MeasureString(m_text);
+                        var textSize = m_game.m_hud.m_font2.MeasureString(m_text);
                         Microsoft.Xna.Framework.Vector2 pos = new Microsoft.Xna.Framework.Vector2(
-                            (Game.VIEW_RECT.Width - textPos.X) / 2.0f,
-                            Game.TS_AREA.Bottom - textPos.Y);
+                            (Game.VIEW_RECT.Width - textSize.X) / 2.0f,
+                            Game.TS_AREA.Bottom - textSize.Y);
                         m_game.m_hud.DrawText3(SB, m_text, pos,
                             new Microsoft.Xna.Framework.Color(255, 255, 255, (int)(byte)System.Math.Round(m_text_alpha)));
                         break;

@@ -76,36 +76,36 @@ namespace Game.World.Floor2.Room2
             // The order of m_triggers is fixed: 0 locker, 1 note, 2 closed box, 3 knife box, 4
             // table note. The Handle methods and Draw address them by these indices. Rectangles
             // are x, y, width, height.
-            CursorTrigger lockerCursorTrigger = new CursorTrigger(m_game, new Rectangle(200, 45, 325, 225), lockerTrigger, Trigger.TRIGGER_TYPE.ZOOM);
-            m_triggers.Add(lockerCursorTrigger);
+            CursorTrigger cursorTrigger = new CursorTrigger(m_game, new Rectangle(200, 45, 325, 225), lockerTrigger, Trigger.TRIGGER_TYPE.ZOOM);
+            m_triggers.Add(cursorTrigger);
 
             // Note trigger
-            lockerCursorTrigger = new CursorTrigger(m_game, new Rectangle(150, 100, 190, 145), "TranslationSymbols", Trigger.TRIGGER_TYPE.USE_SMALL);
-            lockerCursorTrigger.m_enabled = false;
-            m_triggers.Add(lockerCursorTrigger);
+            cursorTrigger = new CursorTrigger(m_game, new Rectangle(150, 100, 190, 145), "TranslationSymbols", Trigger.TRIGGER_TYPE.USE_SMALL);
+            cursorTrigger.m_enabled = false;
+            m_triggers.Add(cursorTrigger);
 
             // Open box trigger
             ViewTrigger boxTrigger = new ViewTrigger(m_game, this, m_room.GetView("Room2_2_Box"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_TO_BLACK);
             boxTrigger.m_render_to_scene = true;
             // Triggers 2 and 3 cover the same area. Only one of them is enabled at a time,
             // switched by HandleBoxUnlocked.
-            lockerCursorTrigger = new CursorTrigger(m_game, new Rectangle(212, 98, 310, 130), boxTrigger, Trigger.TRIGGER_TYPE.ZOOM_SMALL);
-            lockerCursorTrigger.m_enabled = false;
-            m_triggers.Add(lockerCursorTrigger);
+            cursorTrigger = new CursorTrigger(m_game, new Rectangle(212, 98, 310, 130), boxTrigger, Trigger.TRIGGER_TYPE.ZOOM_SMALL);
+            cursorTrigger.m_enabled = false;
+            m_triggers.Add(cursorTrigger);
 
             // Knife box trigger
             ViewTrigger knifeBoxTrigger = new ViewTrigger(m_game, this, m_room.GetView("Room2_2_BoxOpen"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_OUT);
             knifeBoxTrigger.m_render_to_scene = true;
-            lockerCursorTrigger = new CursorTrigger(m_game, new Rectangle(212, 98, 310, 130), knifeBoxTrigger, Trigger.TRIGGER_TYPE.ZOOM_SMALL);
-            lockerCursorTrigger.m_enabled = false;
-            m_triggers.Add(lockerCursorTrigger);
+            cursorTrigger = new CursorTrigger(m_game, new Rectangle(212, 98, 310, 130), knifeBoxTrigger, Trigger.TRIGGER_TYPE.ZOOM_SMALL);
+            cursorTrigger.m_enabled = false;
+            m_triggers.Add(cursorTrigger);
 
             // Take note from table trigger
             ViewTrigger tableNoteTrigger = new ViewTrigger(m_game, this, m_room.GetView("Room2_2_Table"), ViewTrigger.VIEWTRIGGER_ANIM_TYPE.FADE_TO_BLACK);
             tableNoteTrigger.m_render_to_scene = true;
-            lockerCursorTrigger = new CursorTrigger(m_game, new Rectangle(350, 75, 485, 255), tableNoteTrigger, Trigger.TRIGGER_TYPE.ZOOM);
-            lockerCursorTrigger.m_enabled = false;
-            m_triggers.Add(lockerCursorTrigger);
+            cursorTrigger = new CursorTrigger(m_game, new Rectangle(350, 75, 485, 255), tableNoteTrigger, Trigger.TRIGGER_TYPE.ZOOM);
+            cursorTrigger.m_enabled = false;
+            m_triggers.Add(cursorTrigger);
 
             // State items
             ViewItem noteItem = new ViewItem("TranslationSymbols", m_game, m_room.m_CL, m_room.m_content_path + "Room2/view2_locker_open1", new Rectangle(300, 200, 80, 90));

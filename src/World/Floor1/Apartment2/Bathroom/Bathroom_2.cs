@@ -46,9 +46,9 @@ namespace Game.World.Floor1.Apartment2.Bathroom
 			next_trigger.m_event = "onPlayMusic";
 
 			// A clickable strip from x 85 to 360 over the full view height leads to Bedroom_1.
-			CursorTrigger skip_cursor_trigger = new CursorTrigger(m_game, new Rectangle(85, 0, 275, Game.VIEW_RECT.Height),
+			CursorTrigger door_cursor_trigger = new CursorTrigger(m_game, new Rectangle(85, 0, 275, Game.VIEW_RECT.Height),
 				next_trigger, Trigger.TRIGGER_TYPE.USE);
-			m_triggers.Add(skip_cursor_trigger);
+			m_triggers.Add(door_cursor_trigger);
 		}
 
 		public override void Reset()
