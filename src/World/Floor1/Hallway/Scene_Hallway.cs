@@ -287,7 +287,7 @@ namespace Game.World.Floor1.Hallway
                 // current scene's colour so it follows that scene's fades.
                 SB.Begin(SpriteBlendMode.AlphaBlend);
 
-                SB.Draw(m_door, new Rectangle(990, 0, 290, 720), m_scenes[m_current_scene].m_color);
+                SB.Draw(m_door, new Rectangle(990, 0, 290, Game.VIEW_RECT.Height), m_scenes[m_current_scene].m_color);
 
                 SB.End();
             }
