@@ -222,7 +222,6 @@ namespace Game.Inventory
             if (m_state == INVENTORY_STATE.CLOSED)
                 return;
 
-            SpriteFont font = m_game.m_hud.m_font;
             SB.Begin(SpriteBlendMode.AlphaBlend);
             SB.Draw(m_black, Game.VIEW_RECT, new Color(255, 255, 255, 192));
             SB.End();
